@@ -1,0 +1,29 @@
+using System;
+using PerpetualEngine.Storage;
+
+namespace Geometry_Pang
+{
+    /// <summary>
+    /// Every key is kept in the single "GeometryPang" group, so the same key from two callers hits
+    /// the same value.
+    /// </summary>
+    public class IsolatedStorage
+    {
+        public static void Grabar<T>(String key,T value)
+        {
+            var isoStorage = SimpleStorage.EditGroup("GeometryPang");
+            isoStorage.Put<T>(key, value);
+        }
+
+        public static T Leer<T>(String key)
+        {
+            // The default(T) is always overwritten by Get, so whatever Get returns for a missing
+            // key is what the caller sees.
+            T tval = default(T);
+            
+            var isoStorage = SimpleStorage.EditGroup("GeometryPang");
+            tval = isoStorage.Get<T>(key);
+            return tval;
+        }
+    }
+}

@@ -6,7 +6,6 @@ namespace Geometry_Pang
 	using Microsoft.Xna.Framework;
 	using Microsoft.Xna.Framework.Audio;
 	using Microsoft.Xna.Framework.Content;
-	using Microsoft.Xna.Framework.GamerServices;
 	using Microsoft.Xna.Framework.Graphics;
 	using Microsoft.Xna.Framework.Input;
 	using Microsoft.Xna.Framework.Input.Touch;
@@ -42,6 +41,7 @@ using PerpetualEngine.Storage;
 			// As a component, the screen manager is driven by base.Update and base.Draw, so every
 			// screen runs through it.
 			Components.Add(screenManager);			
+			Components.Add(new FrameRateCounter(this));
 		
 			AddInitialScreens();
 		}
@@ -50,7 +50,7 @@ using PerpetualEngine.Storage;
 		{
 			// The background screen is added first so it sits beneath the main menu.
 			screenManager.AddScreen(new BackgroundScreen(), null);
-			screenManager.AddScreen(new MainMenuScreen (), null);
+			screenManager.AddScreen(new PhoneMainMenuScreen(), null);
 		}
 
 		protected override void Initialize()

@@ -1,5 +1,4 @@
 using Android.OS;
-using Android.Util;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;

@@ -3,7 +3,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using Geometry_Pang.Scene;
 using Microsoft.Xna.Framework.Audio;
 
 namespace Geometry_Pang

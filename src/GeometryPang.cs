@@ -348,7 +348,8 @@ namespace Geometry_Pang
             bgLevelName = new MsgText(200, 320, font, level.backgroundName);
             bgLevelName.ColorText = Color.Yellow;
 
-            shotManager.GetSounds(shotSound, laserSound, flameSound);
+            if (sound)
+                shotManager.GetSounds(shotSound, laserSound, flameSound);
         }
 
         /// <summary>

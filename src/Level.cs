@@ -307,7 +307,7 @@ namespace Geometry_Pang
             // fires nothing.
             if (circle.color.Equals("zombie"))
             {
-                newShot = new EnemyShot(texturePumpkinBall, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(textureZombiePuke, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
             else if (circle.color.Equals("pumpkin"))
             {
@@ -315,7 +315,7 @@ namespace Geometry_Pang
             }
             else if (circle.color.Equals("mummy"))
             {
-                newShot = new EnemyShot(textureDemonBall, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(textureMummyToxic, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
             else if (circle.color.Equals("dracula"))
             {

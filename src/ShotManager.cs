@@ -70,6 +70,7 @@ namespace Geometry_Pang
         public void Draw(SpriteBatch batch,Vector2 ratio)
         {
             shot.Draw(batch,ratio);
+            iconShot.Draw(batch, ratio);
         }
 
 

@@ -143,6 +143,23 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
+    public void LiftsTakeThePlayerBetweenFloors()
+    {
+        Run(() =>
+        {
+            Pang game = Play(26);
+            Countdown(game);
+            PlayerOf(game).SetPosition(new Vector2(700, 313));
+            Step(game, 1);
+            Step(game, 10, Press(Keys.Up));
+            Assert.Equal(150 - 58, PlayerOf(game).spritePos.Y);
+            Step(game, 10, Press(Keys.Down));
+            Step(game, 2);
+            Assert.Equal(313, PlayerOf(game).spritePos.Y);
+        });
+    }
+
+    [Fact]
     public void SpaceAfterAClearLoadsTheNextLevel()
     {
         Run(() =>

@@ -63,6 +63,7 @@ namespace Geometry_Pang
             this.rectangle.X = (int)this.Position.X;
             this.rectangle.Y = (int)this.Position.Y;
             this.Active = true;
+            this.color = Color.White;
         }
 
         /// <summary>

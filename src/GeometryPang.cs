@@ -424,7 +424,7 @@ namespace Geometry_Pang
                         msgGame.StartMsg("time_over");
                     }
 
-                    if (AllEnemiesAreDead())
+                    if (gameState == GameState.playing && AllEnemiesAreDead())
                     {
                         StageClear();
                     }
@@ -448,7 +448,7 @@ namespace Geometry_Pang
                     {
                         StageClear();
                     }
-                    else if (IntersectsCircleBossRectangle(circleBoss, player.rectangle))
+                    else if (gameState == GameState.gameover)
                     {
                         GameOver();
                         PlayerHitZone(circleBoss);
@@ -514,43 +514,8 @@ namespace Geometry_Pang
 
                 foreach (TouchLocation tl in touchCollection)
                 {
-                    // Builds a 20×20 box centred on the finger and converts it from screen pixels
-                    // to game units by dividing by RatioResize. Example: ratio 2 and touch (410,
-                    // 210) gives the box (200, 100, 20, 20). Tapping an enemy destroys it
-                    // directly.
-                    Rectangle touchRect = new Rectangle((int)((tl.Position.X - 10) / RatioResize.X), (int)((tl.Position.Y - 10) / RatioResize.Y), 20, 20);
-
                     // Unused list, allocated once per touch.
                     List<Enemy> enemies = new List<Enemy>();
-
-                    // Each loop explodes at most one enemy of its type. The break is needed
-                    // because the explode methods add children to the very list being enumerated.
-                    foreach (Circle c in level.circles)
-                    {
-                        if (IntersectsCircleRectangle(c, touchRect))
-                        {
-                            CircleExplode(c);
-                            break;
-                        }
-                    }
-
-                    foreach (Hexagon h in level.hexagons)
-                    {
-                        if (IntersectsHexagonRectangle(h, touchRect))
-                        {
-                            HexagonExplode(h);
-                            break;
-                        }
-                    }
-
-                    foreach (Box b in level.boxes)
-                    {
-                        if (touchRect.Intersects(b.RectangleBox))
-                        {
-                            BoxExplode(b);
-                            break;
-                        }
-                    }
 
                     // Button zones are kept in game units and scaled by RatioResize to compare
                     // with raw touch pixels. Only a lower Y bound is tested, so every touch below
@@ -967,9 +932,9 @@ namespace Geometry_Pang
                 if (gameState == GameState.end)
                 {
                     batch.Draw(textureBonusRectangle, new Vector2(Constants.SCREEN_SIZEX / 2 - textureBonusRectangle.Width * 0.5f, 140) * RatioResize, new Rectangle(0, 0, textureBonusRectangle.Width, textureBonusRectangle.Height), Color.White, 0, Vector2.Zero, RatioResize, SpriteEffects.None, 0);
-                    // Shows the time bonus as whole seconds × 50. Example: 37.6 s left shows "37 X
-                    // 50 = 1850".
-                    batch.DrawString(font, (int)level.TimeLevel + " X 50 = " + (int)level.TimeLevel * 50, new Vector2(300, 190) * RatioResize, Color.LightYellow, 0, Vector2.Zero, RatioResize, SpriteEffects.None, 0);
+                    // Shows the time bonus that StageClear added, whole seconds plus one × 50.
+                    // Example: 37.6 s left shows "38 X 50 = 1900".
+                    batch.DrawString(font, (int)(level.TimeLevel + 1) + " X 50 = " + (int)(level.TimeLevel + 1) * 50, new Vector2(300, 190) * RatioResize, Color.LightYellow, 0, Vector2.Zero, RatioResize, SpriteEffects.None, 0);
 
                     ReloadLevelButton.Draw(batch, RatioResize);
 
@@ -1423,6 +1388,7 @@ namespace Geometry_Pang
             Reset();
             levelSelected++;
             LoadLevel(levelSelected, content);
+            player.SetPosition(playerPosition);
             gameState = GameState.loading;
         }
 
@@ -1705,8 +1671,8 @@ namespace Geometry_Pang
             bool isSecondShotCollision = false;
             bool isThirdShotCollision = false;
 
-            // Holds where the last shot-destroyed enemy stood, so a random item can be dropped
-            // there after all loops finish.
+            // Holds where the last enemy destroyed by a shot or the shield stood, so a random item
+            // can be dropped there after all loops finish.
             Vector2 shotPosition = new Vector2();
 
             //check collisions between Circle and Player
@@ -1727,6 +1693,7 @@ namespace Geometry_Pang
                             if (player.shieldActive)
                             {
                                 player.ActivateShield(false);
+                                shotPosition = circle.spritePos;
                                 CircleExplode(circle);
 
                                 isShieldCollision = true;
@@ -1827,6 +1794,7 @@ namespace Geometry_Pang
                             if (player.shieldActive)
                             {
                                 player.ActivateShield(false);
+                                shotPosition = box.spritePos;
                                 BoxExplode(box);
                                 isShieldCollision = true;
                                 isBoxShotIntersects = true;
@@ -1922,6 +1890,7 @@ namespace Geometry_Pang
                             if (player.shieldActive)
                             {
                                 player.ActivateShield(false);
+                                shotPosition = hexagon.spritePos;
                                 HexagonExplode(hexagon);
                                 isShieldCollision = true;
                                 isHexagonShotIntersects = true;
@@ -3049,7 +3018,7 @@ namespace Geometry_Pang
 
             if (levelSelected == 50)
             {
-                while (rand == 12)
+                while (rand == 12 || rand == 11)
                 {
                     rand = random.Next(0, 16);
                 }

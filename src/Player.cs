@@ -265,8 +265,9 @@ namespace Geometry_Pang
         {
             if (str.Equals("left")) dieJump = Direction.left;
             else if (str.Equals("right")) dieJump = Direction.right;
-            // Zeroed so the 0.75 s dying delay counts from the hit, even if coffee time was
-            // running.
+            // Coffee ends and the timer is zeroed, so the 0.75 s dying delay counts from the hit
+            // alone.
+            coffeeSpeed = false;
             elapsed = 0;
             isDying = true;
             Stop();
@@ -323,6 +324,7 @@ namespace Geometry_Pang
         {
             posElevatorX = pX;
             posElevatorY = pY;
+            elevatorPosition = new Vector2(pX, pY);
             inElevator = true;
         }
 

@@ -93,13 +93,13 @@ namespace Geometry_Pang
                 //detect old shot 
                 if (shot is NormalShot)
                 {
-                    // From normal, the harpoon in flight moves into the double shot's first slot,
-                    // so it keeps going and the second slot stays free.
+                    // From normal, the harpoon in flight, if any, moves into the double shot's
+                    // first slot, so it keeps going and the second slot stays free.
                     doubleShot.shot.spritePos = normalShot.shot.spritePos;
                     doubleShot.rectangle.X = normalShot.rectangle.X;
                     doubleShot.rectangle.Y = normalShot.rectangle.Y;
                     doubleShot.rectangle.Height = normalShot.rectangle.Height;
-                    doubleShot.fire = true;
+                    doubleShot.fire = normalShot.fire;
                 }
                 else
                 {

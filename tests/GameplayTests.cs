@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Geometry_Pang;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -39,6 +40,15 @@ public class GameplayTests : GameTest
     /// </summary>
     static void Countdown(Pang game) => Step(game, 31);
 
+    /// <summary>
+    /// A finger on the screen, as TouchPanel reports it.
+    /// </summary>
+    static void TouchAt(Vector2 position, TouchLocationState state)
+    {
+        typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Static, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }).Invoke(null, new object[] { 1, state, position });
+        TouchPanel.GetState();
+    }
+
     static GameState State(Pang game) => Field<GameState>(game, "gameState");
 
     static Level LevelOf(Pang game) => Field<Level>(game, "level");
@@ -78,6 +88,14 @@ public class GameplayTests : GameTest
         {
             Pang game = Play(101);
             Countdown(game);
+            Circle circle = LevelOf(game).circles.Single();
+            Manager.SpriteBatch.Begin();
+            game.Draw(Manager.SpriteBatch, Manager.GetRatio());
+            Manager.SpriteBatch.End();
+            TouchAt(circle.GetCenter() * Manager.GetRatio(), TouchLocationState.Pressed);
+            Step(game, 1);
+            TouchAt(circle.GetCenter() * Manager.GetRatio(), TouchLocationState.Released);
+            Assert.Same(circle, LevelOf(game).circles.Single());
             Step(game, 1, Press(Keys.Space));
             for (int i = 0; i < 60 && LevelOf(game).circles.Count == 1; i++)
                 Step(game, 1);
@@ -172,6 +190,14 @@ public class GameplayTests : GameTest
             Assert.Equal(2, game.levelSelected);
             Assert.Equal(GameState.countdown, State(game));
             Assert.NotEmpty(LevelOf(game).circles.Concat<Enemy>(LevelOf(game).boxes).Concat(LevelOf(game).hexagons));
+
+            // Level 102, the tests' own, puts the player elsewhere.
+            game = Play(101);
+            Countdown(game);
+            KillAllEnemies(game);
+            Step(game, 1);
+            Step(game, 1, Press(Keys.Space));
+            Assert.Equal(new Vector2(100, 313), PlayerOf(game).spritePos);
         });
     }
 
@@ -185,6 +211,15 @@ public class GameplayTests : GameTest
             Countdown(game);
             Assert.Equal(GameState.boss, State(game));
             CircleBoss boss = Field<CircleBoss>(game, "circleBoss");
+            PlayerOf(game).ActivateShield(true);
+            boss.spritePos = PlayerOf(game).spritePos - new Vector2(80, 60);
+            Step(game, 1);
+            Assert.Equal(GameState.boss, State(game));
+            Assert.Equal(193, boss.livePoints);
+
+            game = Play(50);
+            Countdown(game);
+            boss = Field<CircleBoss>(game, "circleBoss");
             for (int i = 0; i < 600 && boss.livePoints == 196; i++)
                 Step(game, 1, i % 2 == 0 ? Press(Keys.Space) : null);
             Assert.Equal(193, boss.livePoints);

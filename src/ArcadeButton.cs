@@ -80,8 +80,6 @@ namespace Geometry_Pang
 				foreach (GestureSample gesture in input.Gestures) 
 					if (gesture.GestureType == GestureType.Tap) 
 					{
-						var positionTouch = gesture.Position;
-
 						var pExist = new Point((int)gesture.Position.X,(int)gesture.Position.Y);
 
 						if (buttonBox.Contains(pExist))
@@ -100,12 +98,7 @@ namespace Geometry_Pang
 				
 				// Find a rectangle of the mouse's position
 				MouseState currentMouseState = input.CurrentMouseState;
-				Vector2 posMp = new Vector2(0,0);
-		
-				posMp.X = (float)currentMouseState.X;
-				posMp.Y = (float)currentMouseState.Y;
-				
-				Point pointExists = new Point((int)posMp.X,(int)posMp.Y);
+				Point pointExists = new Point(currentMouseState.X, currentMouseState.Y);
 
 
 				// If the mouse clicked, raise the "pressed" event

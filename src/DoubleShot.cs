@@ -97,7 +97,7 @@ namespace Geometry_Pang
                     //maxima altura del arpon
                     maxHeightSecondShot = y - Constants.ROOF_SCREEN;
 
-                    if (shotSound != null && shotSound != null)
+                    if (shotSound != null)
                         try
                         {
                             shotSoundInstance.Play();

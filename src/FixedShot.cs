@@ -61,7 +61,7 @@ namespace Geometry_Pang
 
                 maxHeightShot = y;
 
-                if (shotSound != null && shotSound != null)
+                if (shotSound != null)
                     try
                     {
                         shotSoundInstance.Play();

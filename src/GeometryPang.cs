@@ -514,9 +514,6 @@ namespace Geometry_Pang
 
                 foreach (TouchLocation tl in touchCollection)
                 {
-                    // Unused list, allocated once per touch.
-                    List<Enemy> enemies = new List<Enemy>();
-
                     // Button zones are kept in game units and scaled by RatioResize to compare
                     // with raw touch pixels. Only a lower Y bound is tested, so every touch below
                     // that line and inside the X band counts.
@@ -901,7 +898,7 @@ namespace Geometry_Pang
 
             foreach (MsgText t in msgTexts)
             {
-                t.Draw(batch, RatioResize); ;
+                t.Draw(batch, RatioResize);
             }
 
             batch.DrawString(font, "LEVEL " + levelSelected, new Vector2(330, 410) * RatioResize, Color.White, 0, Vector2.Zero, RatioResize, SpriteEffects.None, 0);
@@ -1531,7 +1528,6 @@ namespace Geometry_Pang
             bool isSecondShotCollision = false;
             bool isThirdShotCollision = false;
             bool isShotCollision = false;
-            bool isSecondShotBetweenEnemies = false;
 
             if (!isStopwatchPauseActive)
             {
@@ -1584,7 +1580,6 @@ namespace Geometry_Pang
                             {
                                 circleBoss.Hit();
                                 isSecondShotCollision = true;
-                                isSecondShotBetweenEnemies = true;
                             }
                         }
                     }
@@ -2870,7 +2865,6 @@ namespace Geometry_Pang
 
             PauseEnemyMovement();
 
-            GameState prevGameState = gameState;
             gameState = GameState.gameover;
 
             if (playerGrunt != null)

@@ -17,13 +17,8 @@ namespace Geometry_Pang
 
         public static T Leer<T>(String key)
         {
-            // The default(T) is always overwritten by Get, so whatever Get returns for a missing
-            // key is what the caller sees.
-            T tval = default(T);
-            
             var isoStorage = SimpleStorage.EditGroup("GeometryPang");
-            tval = isoStorage.Get<T>(key);
-            return tval;
+            return isoStorage.Get<T>(key);
         }
     }
 }

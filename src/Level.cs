@@ -307,40 +307,40 @@ namespace Geometry_Pang
             // fires nothing.
             if (circle.color.Equals("zombie"))
             {
-                newShot = new EnemyShot(textureZombiePuke, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(textureZombiePuke, new Vector2(circle.spritePos.X + circle.frameWidth * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
             else if (circle.color.Equals("pumpkin"))
             {
-                newShot = new EnemyShot(texturePumpkinBall, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(texturePumpkinBall, new Vector2(circle.spritePos.X + circle.frameWidth * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
             else if (circle.color.Equals("mummy"))
             {
-                newShot = new EnemyShot(textureMummyToxic, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(textureMummyToxic, new Vector2(circle.spritePos.X + circle.frameWidth * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
             else if (circle.color.Equals("dracula"))
             {
-                newShot = new EnemyShot(textureDraculaLaser, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(textureDraculaLaser, new Vector2(circle.spritePos.X + circle.frameWidth * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
             else if (circle.color.Equals("demon"))
             {
-                newShot = new EnemyShot(textureDemonBall, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(textureDemonBall, new Vector2(circle.spritePos.X + circle.frameWidth * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
             else if (circle.color.Equals("radioactive"))
             {
-                newShot = new EnemyShot(textureAtom, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(textureAtom, new Vector2(circle.spritePos.X + circle.frameWidth * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
             else if (circle.color.Equals("skull"))
             {
-                newShot = new EnemyShot(textureSkullBall, new Vector2(circle.spritePos.X + ((float)circle.frameWidth) * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
+                newShot = new EnemyShot(textureSkullBall, new Vector2(circle.spritePos.X + circle.frameWidth * circle.Scale.X / 2, circle.spritePos.Y), 1, 1);
             }
 
             if (newShot != null)
             {
                 // Shots shrink along with their circle, e.g. a divisor of 2 gives half scale.
-                newShot.Scale = 1.0f / ((float)circle.TextureDivisor());
+                newShot.Scale = 1.0f / circle.TextureDivisor();
 
                 // Centres the scaled shot horizontally on the circle's middle.
-                newShot.Position.X -= (float)newShot.frameWidth * newShot.Scale / 2;
+                newShot.Position.X -= newShot.frameWidth * newShot.Scale / 2;
 
                 int space = 100;
                 // Starts the shot 100 px below the circle's top, scaled: 50 px at half scale.

@@ -123,7 +123,6 @@ namespace Geometry_Pang
             int scaleY = 0;
             int scaleX = 0;
             int scaleScreens = 0;
-            int j = 1;
             for (int i = first; i <= last; i++)
             {
                 // Page offset, then column spacing of twice the texture width. For example, level
@@ -146,10 +145,8 @@ namespace Geometry_Pang
                 }
                 // Saved best score for this level, read under the key "level" plus the level
                 // number.
-                int score = IsolatedStorage.Leer<int>("level" + i);
-                level.Score = score;
+                level.Score = IsolatedStorage.Leer<int>("level" + i);
                 levels.Add(level);
-                j++;
                 scaleX++;
                 // After the ninth button of a page, column and row reset and the next button opens
                 // a new page.
@@ -251,8 +248,7 @@ namespace Geometry_Pang
                             {
                                 if (!level.unlocked)
                                 {
-                                    int numLevel = level.NumLevel;
-                                    LoadingScreen.Load(ScreenManager, true, new PlayerIndex?(PlayerIndex.One), new GameplayScreen(numLevel));
+                                    LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, new GameplayScreen(level.NumLevel));
                                 }
                             }
                         }
@@ -281,8 +277,7 @@ namespace Geometry_Pang
                     {
                         if (!level.unlocked)
                         {
-                            int numLevel = level.NumLevel;
-                            LoadingScreen.Load(ScreenManager, true, new PlayerIndex?(PlayerIndex.One), new GameplayScreen(numLevel));
+                            LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, new GameplayScreen(level.NumLevel));
                         }
                     }
 
@@ -381,8 +376,7 @@ namespace Geometry_Pang
                 if (lastGamePadState.Buttons.A == ButtonState.Released &&
                          currentGamePadState.Buttons.A == ButtonState.Pressed && !levels.ElementAt(selectedEntry).unlocked)
                 {
-                    int numLevel = levels.ElementAt(selectedEntry).NumLevel;
-                    LoadingScreen.Load(ScreenManager, true, new PlayerIndex?(PlayerIndex.One), new GameplayScreen(numLevel));
+                    LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, new GameplayScreen(levels.ElementAt(selectedEntry).NumLevel));
                 }
 
                 Vector2 lastThumbStick = lastGamePadState.ThumbSticks.Left;
@@ -444,8 +438,7 @@ namespace Geometry_Pang
                 if (lastKeyboardState.IsKeyUp(Keys.Enter) && currentKeyboardState.IsKeyDown(Keys.Enter)
                     && !levels.ElementAt(selectedEntry).unlocked)
                 {
-                    int numLevel = levels.ElementAt(selectedEntry).NumLevel;
-                    LoadingScreen.Load(ScreenManager, true, new PlayerIndex?(PlayerIndex.One), new GameplayScreen(numLevel));
+                    LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, new GameplayScreen(levels.ElementAt(selectedEntry).NumLevel));
                 }
             }
         }

@@ -47,7 +47,7 @@ namespace Geometry_Pang
                 maxHeightShot = y;
 
 
-                if (shotSound != null && shotSound != null)
+                if (shotSound != null)
                     try
                     {
                         shotSoundInstance.Play();

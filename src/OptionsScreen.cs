@@ -308,12 +308,6 @@ namespace Geometry_Pang
 
                     movement.X += thumbstick.X;
                     movement.Y -= thumbstick.Y;
-                    if (input.TouchState.Count > 0)
-                    {
-                        Vector2 position = input.TouchState[0].Position;
-                        
-                    }
-
                     if (movement.Length() > 1)
                         movement.Normalize();
                 }

@@ -56,20 +56,20 @@ namespace Geometry_Pang
         void playButton_Tapped(object sender, System.EventArgs e)
         {
             MediaPlayer.Stop();
-            LoadingScreen.Load(this.ScreenManager, true, new PlayerIndex?(PlayerIndex.One), new LevelSelectorScreen());
+            LoadingScreen.Load(this.ScreenManager, true, PlayerIndex.One, new LevelSelectorScreen());
             
         }
 
         void helpButton_Tapped(object sender, System.EventArgs e)
         {
             MediaPlayer.Stop();
-            LoadingScreen.Load(this.ScreenManager, true,new PlayerIndex?( PlayerIndex.One), new HelpScreen());
+            LoadingScreen.Load(this.ScreenManager, true,PlayerIndex.One, new HelpScreen());
         }
 
         void optionsButton_Tapped(object sender, System.EventArgs e)
         {
             MediaPlayer.Stop();
-            LoadingScreen.Load(this.ScreenManager, true, new PlayerIndex?(PlayerIndex.One), new OptionsScreen());
+            LoadingScreen.Load(this.ScreenManager, true, PlayerIndex.One, new OptionsScreen());
         }
 
         protected override void OnCancel()
@@ -99,7 +99,7 @@ namespace Geometry_Pang
                     if (rectangleOrigin.Intersects(helpRectangle))
                     {
                         MediaPlayer.Stop();
-                        LoadingScreen.Load(this.ScreenManager, true, new PlayerIndex?(PlayerIndex.One), new CreditsScreen());
+                        LoadingScreen.Load(this.ScreenManager, true, PlayerIndex.One, new CreditsScreen());
                     }
                }
             }

@@ -173,15 +173,13 @@ namespace Geometry_Pang
         public void Move(List<LevelRectangle> rectangles, float velocityX)
         {   
             //Player's direction according to the given velocity
-            var Xdirection = velocityX;
-
             // A zero velocityX leaves the previous Velocity.X unchanged, so the player keeps his
             // last heading.
-            if (Xdirection > 0)
+            if (velocityX > 0)
             {
                 Velocity.X = 1;
             }
-            else if (Xdirection < 0)
+            else if (velocityX < 0)
             {
                 Velocity.X = -1;
             }

@@ -13,7 +13,7 @@ namespace Geometry_Pang
     public class FlamethrowerShot : Shot
     {
 
-        private SoundEffectInstance Sound1Instance;
+        private SoundEffectInstance shotSoundInstance;
         /// <summary>
         /// Makes sure the flame sound starts at most once between Resets.
         /// </summary>
@@ -55,13 +55,13 @@ namespace Geometry_Pang
                 rectangle.Y = (int)y - HEIGHT;
                 rectangle.Height = HEIGHT;
 
-                // shotSound and Sound1Instance are set together in ShotSound, so checking one
+                // shotSound and shotSoundInstance are set together in ShotSound, so checking one
                 // covers the other.
                 if (shotSound != null && !sound)
                 {
                     try
                     {
-                        Sound1Instance.Play();
+                        shotSoundInstance.Play();
                     }
                     catch (Exception)
                     {
@@ -106,7 +106,7 @@ namespace Geometry_Pang
             sound = false;
 
             if (shotSound != null)
-                Sound1Instance.Stop();
+                shotSoundInstance.Stop();
         }
 
         public override void SecondReset()
@@ -124,7 +124,7 @@ namespace Geometry_Pang
             // A null sound is ignored here, which leaves the flame silent.
             if (sound != null)
             {
-                Sound1Instance = sound.CreateInstance();
+                shotSoundInstance = sound.CreateInstance();
                 shotSound = sound;
             }
         }

@@ -905,8 +905,8 @@ namespace Geometry_Pang
             batch.DrawString(font, "SCORE " + score, new Vector2(330, 440) * RatioResize, Color.Yellow, 0, Vector2.Zero, RatioResize, SpriteEffects.None, 0);
 
             {
-                Vector2? direction = VirtualThumbsticks.LeftThumbstickCenter;
-                if(direction != null)
+                Vector2? thumbstickCenter = VirtualThumbsticks.LeftThumbstickCenter;
+                if(thumbstickCenter != null)
                 {
                     // The virtual thumbstick is drawn at raw screen coordinates without
                     // RatioResize, unlike everything else.
@@ -2068,11 +2068,11 @@ namespace Geometry_Pang
         /// </summary>
         private void ShotLevelRectangleCollision()
         {
-            bool isSoundPlaying;
+            bool isRectangleBroken;
 
             foreach (LevelRectangle levelRectangle in level.levelRectangles)
             {
-                isSoundPlaying = false;
+                isRectangleBroken = false;
 
                 if (shotManager.shot.rectangle.Intersects(levelRectangle.rectangle))
                 {
@@ -2090,7 +2090,7 @@ namespace Geometry_Pang
                     else
                     {
                         shotManager.shot.Reset();
-                        isSoundPlaying = true;
+                        isRectangleBroken = true;
                     }
                 }
 
@@ -2105,7 +2105,7 @@ namespace Geometry_Pang
                         else
                         {
                             shotManager.shot.SecondReset();
-                            isSoundPlaying = true;
+                            isRectangleBroken = true;
                         }
                     }
                 }
@@ -2128,18 +2128,18 @@ namespace Geometry_Pang
                         if (shotManager.shot.secondRectangle.Intersects(levelRectangle.rectangle))
                         {
                             shotManager.shot.SecondReset();
-                            isSoundPlaying = true;
+                            isRectangleBroken = true;
                         }
                         if (shotManager.shot.thirdRectangle.Intersects(levelRectangle.rectangle))
                         {
                             shotManager.shot.ThirdReset();
-                            isSoundPlaying = true;
+                            isRectangleBroken = true;
                         }
                     }
 
                 }
 
-                if (isSoundPlaying)
+                if (isRectangleBroken)
                 {
                     if (rectangleSound != null)
                     {
@@ -3026,86 +3026,86 @@ namespace Geometry_Pang
             level.items.Add(item);
         }
 
-        private string ItemType(int num)
+        private string ItemType(int tileIndex)
         {
             string type = "";
 
-            if (num == 0)
+            if (tileIndex == 0)
             {
                 return type = "hamburguer";
             }
 
-            if (num == 1)
+            if (tileIndex == 1)
             {
                 return type = "hotdog";
             }
 
-            if (num == 2)
+            if (tileIndex == 2)
             {
                 return type = "pizza";
             }
 
-            if (num == 3)
+            if (tileIndex == 3)
             {
                 return type = "chips";
             }
 
-            if (num == 4)
+            if (tileIndex == 4)
             {
                 return type = "coffee";
             }
 
-            if (num == 5)
+            if (tileIndex == 5)
             {
                 return type = "popcorn";
             }
 
-            if (num == 6)
+            if (tileIndex == 6)
             {
                 return type = "icecream";
             }
 
-            if (num == 7)
+            if (tileIndex == 7)
             {
                 return type = "pudding";
             }
 
-            if (num == 8)
+            if (tileIndex == 8)
             {
                 return type = "doubleshot";
             }
 
-            if (num == 9)
+            if (tileIndex == 9)
             {
                 return type = "fixedshot";
             }
 
-            if (num == 10)
+            if (tileIndex == 10)
             {
                 return type = "lasershot";
             }
 
-            if (num == 11)
+            if (tileIndex == 11)
             {
                 return type = "flamethrower";
             }
 
-            if (num == 12)
+            if (tileIndex == 12)
             {
                 return type = "stopwatch";
             }
 
-            if (num == 13)
+            if (tileIndex == 13)
             {
                 return type = "whiskey";
             }
 
-            if (num == 14)
+            if (tileIndex == 14)
             {
                 return type = "bomb";
             }
 
-            if (num == 15)
+            if (tileIndex == 15)
             {
                 return type = "shield";
             }
@@ -3125,78 +3125,78 @@ namespace Geometry_Pang
         /// </summary>
         private void CreateItem(LevelRectangle rect)
         {
-            int num = 0;
+            int tileIndex = 0;
 
             if (rect.item.Equals("hamburguer"))
             {
-                num = 0;
+                tileIndex = 0;
             }
             if (rect.item.Equals("hotdog"))
             {
-                num = 1;
+                tileIndex = 1;
             }
             if (rect.item.Equals("pizza"))
             {
-                num = 2;
+                tileIndex = 2;
             }
             if (rect.item.Equals("chips"))
             {
-                num = 3;
+                tileIndex = 3;
             }
             if (rect.item.Equals("coffee"))
             {
-                num = 4;
+                tileIndex = 4;
             }
             if (rect.item.Equals("popcorn"))
             {
-                num = 5;
+                tileIndex = 5;
             }
             if (rect.item.Equals("icecream"))
             {
-                num = 6;
+                tileIndex = 6;
             }
             if (rect.item.Equals("pudding"))
             {
-                num = 7;
+                tileIndex = 7;
             }
             if (rect.item.Equals("doubleshot"))
             {
-                num = 8;
+                tileIndex = 8;
             }
             if (rect.item.Equals("fixedshot"))
             {
-                num = 9;
+                tileIndex = 9;
             }
             if (rect.item.Equals("lasershot"))
             {
-                num = 10;
+                tileIndex = 10;
             }
             if (rect.item.Equals("flamethrower"))
             {
-                num = 11;
+                tileIndex = 11;
             }
             if (rect.item.Equals("stopwatch"))
             {
-                num = 12;
+                tileIndex = 12;
             }
             if (rect.item.Equals("whiskey"))
             {
-                num = 13;
+                tileIndex = 13;
             }
             if (rect.item.Equals("bomb"))
             {
-                num = 14;
+                tileIndex = 14;
             }
             if (rect.item.Equals("shield"))
             {
-                num = 15;
+                tileIndex = 15;
             }
 
             // The item spawns 16 units left of the platform's centre and just under its bottom
             // edge. From there, UpdateItems lets it fall onto a roof.
             Item item = new Item(textureItems, new Vector2(rect.rectangle.X + rect.rectangle.Width * 0.5f - 16, rect.rectangle.Y + rect.rectangle.Height), 4, 4);
             item.type = rect.item;
-            item.SetCurrentTileIndex(num);
+            item.SetCurrentTileIndex(tileIndex);
             level.items.Add(item);
         }
 
@@ -3347,10 +3347,10 @@ namespace Geometry_Pang
 
             //Unlocked level
 
-            int lockedLevels = IsolatedStorage.Leer<int>("unlockedlevels");
+            int unlockedLevels = IsolatedStorage.Leer<int>("unlockedlevels");
 
             // unlockedlevels only ever grows. Replaying an earlier level never lowers it.
-            if (lockedLevels < levelSelected + 1 && levelSelected < 50) //levels numbers from 1 to 50
+            if (unlockedLevels < levelSelected + 1 && levelSelected < 50) //levels numbers from 1 to 50
             {
                 IsolatedStorage.Grabar<int>("unlockedlevels", levelSelected + 1);
             }

@@ -5,7 +5,7 @@ namespace Geometry_Pang
 {
 	class LevelButton : ArcadeButton
 	{
-		public bool unlocked;
+		public bool locked;
 		public int NumLevel { get; set; }
 
 		public int Score {get; set;}
@@ -19,10 +19,10 @@ namespace Geometry_Pang
 		/// </summary>
 		public Rectangle rectangle;
 
-		public LevelButton (Texture2D texture, Vector2 position, int num, SpriteFont _font) : base (texture, position)
+		public LevelButton (Texture2D texture, Vector2 position, int numLevel, SpriteFont _font) : base (texture, position)
 		{
 			Score = 0;
-			NumLevel = num;
+			NumLevel = numLevel;
 			this.texture = texture;
 			font = _font;
 			rectangle = new Rectangle(0,0,texture.Width,texture.Height);

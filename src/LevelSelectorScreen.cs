@@ -31,7 +31,7 @@ namespace Geometry_Pang
         InputAction pauseAction;
         Vector2 position;
         List<LevelButton> levels;
-        #region Getui
+        #region GUI
         Texture2D textureGUI;
         Texture2D textureLevelSelected;
         Texture2D textureLevelUnlocked;
@@ -139,9 +139,8 @@ namespace Geometry_Pang
                 else
                 {
                     level = new LevelButton(textureLevelLocked, new Vector2(posX, posY), i, gameFont);
-                    // In this class, unlocked is true exactly for levels above the saved count.
-                    // Every start path requires it to be false.
-                    level.unlocked = true;
+                    // Every start path requires locked to be false.
+                    level.locked = true;
                 }
                 // Saved best score for this level, read under the key "level" plus the level
                 // number.
@@ -236,7 +235,7 @@ namespace Geometry_Pang
 
             if (input.Gestures.Count > 0)
             {
-                // Every tap gesture this frame tests every button. Only buttons with unlocked ==
+                // Every tap gesture this frame tests every button. Only buttons with locked ==
                 // false start a game.
                 foreach (GestureSample gestura in input.Gestures)
                 {
@@ -246,7 +245,7 @@ namespace Geometry_Pang
                         {
                             if (level.HandleInput(input))
                             {
-                                if (!level.unlocked)
+                                if (!level.locked)
                                 {
                                     LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, new GameplayScreen(level.NumLevel));
                                 }
@@ -275,7 +274,7 @@ namespace Geometry_Pang
                 {
                     if (level.HandleInput(input))
                     {
-                        if (!level.unlocked)
+                        if (!level.locked)
                         {
                             LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, new GameplayScreen(level.NumLevel));
                         }
@@ -374,7 +373,7 @@ namespace Geometry_Pang
                 }
 
                 if (lastGamePadState.Buttons.A == ButtonState.Released &&
-                         currentGamePadState.Buttons.A == ButtonState.Pressed && !levels.ElementAt(selectedEntry).unlocked)
+                         currentGamePadState.Buttons.A == ButtonState.Pressed && !levels.ElementAt(selectedEntry).locked)
                 {
                     LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, new GameplayScreen(levels.ElementAt(selectedEntry).NumLevel));
                 }
@@ -436,7 +435,7 @@ namespace Geometry_Pang
                 }
 
                 if (lastKeyboardState.IsKeyUp(Keys.Enter) && currentKeyboardState.IsKeyDown(Keys.Enter)
-                    && !levels.ElementAt(selectedEntry).unlocked)
+                    && !levels.ElementAt(selectedEntry).locked)
                 {
                     LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, new GameplayScreen(levels.ElementAt(selectedEntry).NumLevel));
                 }

@@ -49,26 +49,26 @@ namespace Geometry_Pang
 			duration = 2.9f;
 			elapsed = 0;
 
-			int V = 0;
+			int frame = 0;
 
 			// Frame 0 is stage clear, 1 ready and 2 time over; any other string also shows frame
 			// 0, and null throws.
 			if(str.Equals("stage_clear"))
 			{
-				V = 0;
+				frame = 0;
 			}
 			
 			if(str.Equals("ready"))
 			{
-				V = 1;
+				frame = 1;
 			}
 
 			if(str.Equals("time_over"))
 			{
-				V = 2;
+				frame = 2;
 			}
 
-			CurrentFrame = V;
+			CurrentFrame = frame;
 		}
 
 		public void StartMsg(string str)
@@ -79,24 +79,24 @@ namespace Geometry_Pang
 			duration = 2.9f;
 			elapsed = 0;
 
-			int V = 0;
+			int frame = 0;
 
 			if(str.Equals("stage_clear"))
 			{
-				V = 0;
+				frame = 0;
 			}
 			
 			if(str.Equals("ready"))
 			{
-				V = 1;
+				frame = 1;
 			}
 
 			if(str.Equals("time_over"))
 			{
-				V = 2;
+				frame = 2;
 			}
 
-			CurrentFrame = V;
+			CurrentFrame = frame;
 		}
 	}
 }

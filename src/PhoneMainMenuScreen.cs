@@ -22,13 +22,13 @@ namespace Geometry_Pang
             playButton.Tapped += new System.EventHandler<System.EventArgs>(this.playButton_Tapped);
             this.MenuButtons.Add(playButton);
 
-            Button helpButton = new Button("Options");
-            helpButton.Tapped += new System.EventHandler<System.EventArgs>(this.optionsButton_Tapped);
-            this.MenuButtons.Add(helpButton);
+            Button optionsButton = new Button("Options");
+            optionsButton.Tapped += new System.EventHandler<System.EventArgs>(this.optionsButton_Tapped);
+            this.MenuButtons.Add(optionsButton);
 
-            Button Help = new Button("Help");
-            Help.Tapped += new System.EventHandler<System.EventArgs>(this.helpButton_Tapped);
-            this.MenuButtons.Add(Help);
+            Button helpButton = new Button("Help");
+            helpButton.Tapped += new System.EventHandler<System.EventArgs>(this.helpButton_Tapped);
+            this.MenuButtons.Add(helpButton);
 
 
 

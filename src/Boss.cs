@@ -29,8 +29,8 @@ namespace Geometry_Pang
         { 
             // Both bars start 192 wide and 5 high; the boss's Move places them 10 units above its
             // top edge.
-            this.redLiveBar = new Rectangle(0, 0, 192, 5);
-            this.yellowLiveBar = new Rectangle(0,0,192, 5);
+            this.redLiveBar = new Rectangle(0, 0, 192, BarHeight);
+            this.yellowLiveBar = new Rectangle(0,0,192, BarHeight);
             this.Width = this.Height = 196;
             this.textureRedBossLifeBar=textureRedBossLifeBar;
             this.textureYellowBossLifeBar = textureYellowBossLifeBar;

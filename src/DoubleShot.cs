@@ -28,9 +28,9 @@ namespace Geometry_Pang
              rectangle = new Rectangle(0, 0, 10, 0);
              secondRectangle = new Rectangle(0, 0, 10, 0);
 
-            shot = new AnimatedSprite(texture, new Vector2(800, 480), 1, 2, 0, 1, 20,true);
+            shot = new AnimatedSprite(texture, new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY), 1, 2, 0, 1, 20,true);
 
-            secondShot = new AnimatedSprite(texture, new Vector2(800, 480), 1, 2, 0, 1, 20, true);
+            secondShot = new AnimatedSprite(texture, new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY), 1, 2, 0, 1, 20, true);
 
         }
 
@@ -168,22 +168,22 @@ namespace Geometry_Pang
         public override void Reset()
         {
             // Same parked position as in the constructor; Height 0 leaves an empty hit area.
-            shot.spritePos = new Vector2(800, 480);
+            shot.spritePos = new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY);
 
             rectangle.Height = 0;
-            rectangle.X = 800;
-            rectangle.Y = 480;
+            rectangle.X = Constants.SCREEN_SIZEX;
+            rectangle.Y = Constants.SCREEN_SIZEY;
 
             fire = false;
         }
 
         public override void SecondReset()
         {
-            secondShot.spritePos = new Vector2(800, 480);
+            secondShot.spritePos = new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY);
 
             secondRectangle.Height = 0;
-            secondRectangle.X = 800;
-            secondRectangle.Y = 480;
+            secondRectangle.X = Constants.SCREEN_SIZEX;
+            secondRectangle.Y = Constants.SCREEN_SIZEY;
 
             secondFire = false;
         }

@@ -31,7 +31,7 @@ namespace Geometry_Pang
         {
             rectangle = new Rectangle(0, 0, 5, 0);
 
-            shot = new AnimatedSprite(texture, new Vector2(800, 480), 1, 2, 0, 1, 30, false);
+            shot = new AnimatedSprite(texture, new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY), 1, 2, 0, 1, 30, false);
 
         }
 
@@ -120,11 +120,11 @@ namespace Geometry_Pang
 
         public override void Reset()
         {
-            shot.spritePos = new Vector2(800, 480);
+            shot.spritePos = new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY);
 
             rectangle.Height = 0;
-            rectangle.X = 800;
-            rectangle.Y = 480;
+            rectangle.X = Constants.SCREEN_SIZEX;
+            rectangle.Y = Constants.SCREEN_SIZEY;
 
             fire = false;
             hookFixed = false;

@@ -26,7 +26,7 @@ namespace Geometry_Pang
             rectangle = new Rectangle(0, 0, 24, 0);
 
             // Eight frames, played in a loop.
-            shot = new AnimatedSprite(texture, new Vector2(800, 480), 1, 8, 0, 7, 60, true);
+            shot = new AnimatedSprite(texture, new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY), 1, 8, 0, 7, 60, true);
 
         }
 
@@ -93,13 +93,13 @@ namespace Geometry_Pang
         //reset
         public override void Reset()
         {
-            shot.spritePos = new Vector2(800, 480);
+            shot.spritePos = new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY);
  
             // Stopping the sprite and the sound instance ends the loop that Fire started.
             shot.Stop();
 
-            rectangle.X = 800;
-            rectangle.Y = 480;
+            rectangle.X = Constants.SCREEN_SIZEX;
+            rectangle.Y = Constants.SCREEN_SIZEY;
 
             fire = false;
 

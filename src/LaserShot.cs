@@ -18,11 +18,11 @@ namespace Geometry_Pang
             secondRectangle = new Rectangle(0, 0, 11, texture.Height);
             thirdRectangle = new Rectangle(0,0,11,texture.Height);
 
-            shot = new AnimatedSprite(texture, new Vector2(800, 480), 1, 2, 0, 1, 60, true);
+            shot = new AnimatedSprite(texture, new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY), 1, 2, 0, 1, 60, true);
 
-            secondShot = new AnimatedSprite(texture, new Vector2(800, 480), 1, 2, 0, 1, 60, true);
+            secondShot = new AnimatedSprite(texture, new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY), 1, 2, 0, 1, 60, true);
 
-            thirdShot = new AnimatedSprite(texture, new Vector2(800, 480), 1, 2, 0, 1, 60, true);
+            thirdShot = new AnimatedSprite(texture, new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY), 1, 2, 0, 1, 60, true);
 
         }
 
@@ -179,10 +179,10 @@ namespace Geometry_Pang
         /// </summary>
         public override void Reset()
         {
-            shot.spritePos = new Vector2(800, 480);
+            shot.spritePos = new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY);
 
-            rectangle.X = 800;
-            rectangle.Y = 480;
+            rectangle.X = Constants.SCREEN_SIZEX;
+            rectangle.Y = Constants.SCREEN_SIZEY;
 
             fire = false;
 
@@ -190,10 +190,10 @@ namespace Geometry_Pang
 
         public override void SecondReset()
         {
-            secondShot.spritePos = new Vector2(800, 480);
+            secondShot.spritePos = new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY);
 
-            secondRectangle.X = 800;
-            secondRectangle.Y = 480;
+            secondRectangle.X = Constants.SCREEN_SIZEX;
+            secondRectangle.Y = Constants.SCREEN_SIZEY;
 
             secondFire = false;
 
@@ -201,10 +201,10 @@ namespace Geometry_Pang
 
         public override void ThirdReset()
         {
-            thirdShot.spritePos = new Vector2(800, 480);
+            thirdShot.spritePos = new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY);
 
-            thirdRectangle.X = 800;
-            thirdRectangle.Y = 480;
+            thirdRectangle.X = Constants.SCREEN_SIZEX;
+            thirdRectangle.Y = Constants.SCREEN_SIZEY;
 
             thirdFire = false;
         }

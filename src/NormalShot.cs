@@ -20,7 +20,7 @@ namespace Geometry_Pang
 
            
 
-            shot = new AnimatedSprite(texture, new Vector2(800, 480), 1, 2, 0, 1, 20,true);
+            shot = new AnimatedSprite(texture, new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY), 1, 2, 0, 1, 20,true);
 
         }
 
@@ -86,11 +86,11 @@ namespace Geometry_Pang
 
         public override void Reset()
         {
-            shot.spritePos = new Vector2(800, 480);
+            shot.spritePos = new Vector2(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY);
 
             rectangle.Height = 0;
-            rectangle.X = 800;
-            rectangle.Y = 480;
+            rectangle.X = Constants.SCREEN_SIZEX;
+            rectangle.Y = Constants.SCREEN_SIZEY;
 
             fire = false;
         }

@@ -34,15 +34,15 @@ namespace Geometry_Pang
 
         public ShotManager(Texture2D textureNormal,Texture2D textureFixed, Texture2D textureLaser, Texture2D textureFlame, Texture2D textureItems)
         {
-            normalShot = new NormalShot(800, 480, 0,0, textureNormal);
+            normalShot = new NormalShot(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY, 0,0, textureNormal);
 
-            doubleShot = new DoubleShot(800, 480, 0, 0, textureNormal);
+            doubleShot = new DoubleShot(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY, 0, 0, textureNormal);
 
-            fixedShot = new FixedShot(800, 480, 19, 0, textureFixed);
+            fixedShot = new FixedShot(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY, 19, 0, textureFixed);
 
-            laserShot = new LaserShot(800, 480, 11, 0, textureLaser);
+            laserShot = new LaserShot(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY, 11, 0, textureLaser);
 
-            flameShot = new FlamethrowerShot(800, 480, textureFlame.Width / 8, 0, textureFlame);
+            flameShot = new FlamethrowerShot(Constants.SCREEN_SIZEX, Constants.SCREEN_SIZEY, textureFlame.Width / 8, 0, textureFlame);
 
             // One row of five tiles, one icon per weapon.
             iconShot = new TiledSprite(textureItems, 1, 5, new Vector2(230, 400));

@@ -120,8 +120,8 @@ namespace Geometry_Pang
                 if (rectangle.Height > maxHeightShot)
                 {
                     // The stop height is the distance from y to the roof, e.g. y = 400 with a roof
-                    // of 20 gives 380: Height goes 40, 44 and so on, and the slot resets once it
-                    // reaches 384.
+                    // of 9 gives 391: Height goes 40, 44 and so on, and the slot resets once it
+                    // reaches 392.
                     fire = false;
                     Reset();
                 } //sino, el disparo se mueve hacia arriba
@@ -212,8 +212,8 @@ namespace Geometry_Pang
 
             if (fire == true)
             {
-                // Drawn 13 pixels wide with the current hit height, so the picture grows with the
-                // rectangle.
+                // Drawn with the current hit height, so the picture grows with the rectangle;
+                // ScissorDraw keeps the full frame width.
                 shot.ScissorDraw(batch, textureFrameWidth - 5, rectangle.Height, ratio);
             }
 
